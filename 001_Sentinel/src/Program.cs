@@ -1,0 +1,20 @@
+using System;
+using System.Windows.Forms;
+
+namespace Sentinel
+{
+    static class Program
+    {
+        /// <summary>
+         /// Punto de entrada principal para la aplicación.
+         /// </summary>
+        [STAThread]
+        public static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new Form1());
+        }
+
+    }
+}
