@@ -62,15 +62,20 @@ namespace Sentinel
 
         private void Form1_Load(object sender, EventArgs e)
         {
-            Traductor Guarda2 = new Traductor();
             // The loop has no exit condition; each pass calls GuardaSentinel again after a 1 ms
-            // sleep.
-            while (true)
+            // sleep. It runs on a background thread, so the window stays responsive and closing
+            // it ends the program.
+            Thread poller = new Thread(delegate()
             {
-                Guarda2.GuardaSentinel();
-                Thread.Sleep(1);
-            }
-            
+                Traductor Guarda2 = new Traductor();
+                while (true)
+                {
+                    Guarda2.GuardaSentinel();
+                    Thread.Sleep(1);
+                }
+            });
+            poller.IsBackground = true;
+            poller.Start();
         }        
     }
 }
