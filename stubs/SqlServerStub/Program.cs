@@ -3,7 +3,7 @@
 // System.Data.SqlClient needs for the project's statements: PRELOGIN (no encryption), LOGIN7,
 // SQL batches and sp_executesql with NVARCHAR parameters, results and errors. Every statement
 // is handed to SQLite (Mono.Data.Sqlite), one database file per database name; only the T-SQL
-// that the project uses is translated (TOP n, CONVERT(DATETIME, x, 9), CURRENT_TIMESTAMP).
+// that the project uses is translated (TOP n, CONVERT(DATETIME, @x, 9), CURRENT_TIMESTAMP).
 //
 // Usage: mono SqlServerStub.exe PORT DATA_FOLDER SQL_FOLDER
 // Each SQL_FOLDER/NAME.sql creates database NAME when its file does not exist in DATA_FOLDER.
@@ -68,8 +68,6 @@ namespace SqlServerStub
             data = dataFolder;
             scripts = sqlFolder;
             Directory.CreateDirectory(data);
-            SqliteFunction.RegisterFunction(typeof(ConvertDatetime));
-            SqliteFunction.RegisterFunction(typeof(CurrentTimestamp));
             lock (Sync)
             {
                 foreach (string script in Directory.GetFiles(scripts, "*.sql"))
@@ -103,48 +101,31 @@ namespace SqlServerStub
         }
 
         /// <summary>
-        /// The T-SQL that the project sends, in SQLite's words.
+        /// The T-SQL that the project sends, in SQLite's words. CONVERT(DATETIME, @x, 9) takes
+        /// @x as SqlDateTime.ToString() writes it, in this machine's culture, and becomes @x
+        /// holding the datetime as it is kept here.
         /// </summary>
-        public static string Translate(string sql)
+        public static string Translate(string sql, Dictionary<string, object> parameters)
         {
             Match top = Regex.Match(sql, @"^\s*select\s+top\s+(\d+)\s", RegexOptions.IgnoreCase);
             if (top.Success)
                 sql = "select " + sql.Substring(top.Length) + " limit " + top.Groups[1].Value;
-            sql = Regex.Replace(sql, @"\bconvert\s*\(\s*datetime\s*,\s*([^,()]+?)\s*,\s*9\s*\)",
-                "tsql_convert_datetime($1)", RegexOptions.IgnoreCase);
-            return Regex.Replace(sql, @"\bcurrent_timestamp\b", "tsql_current_timestamp()", RegexOptions.IgnoreCase);
+            sql = Regex.Replace(sql, @"\bconvert\s*\(\s*datetime\s*,\s*(@\w+)\s*,\s*9\s*\)", delegate(Match convert)
+            {
+                string name = convert.Groups[1].Value;
+                DateTime value;
+                if (!DateTime.TryParse(Convert.ToString(parameters[name]), CultureInfo.CurrentCulture, DateTimeStyles.None, out value))
+                    throw new FormatException("Conversion failed when converting date and/or time from character string.");
+                parameters[name] = value.ToString(DatetimeText);
+                return name;
+            }, RegexOptions.IgnoreCase);
+            return Regex.Replace(sql, @"\bcurrent_timestamp\b", "strftime('%Y-%m-%d %H:%M:%f', 'now', 'localtime')", RegexOptions.IgnoreCase);
         }
 
         /// <summary>
         /// How a datetime is kept in SQLite: sortable text, as Mono.Data.Sqlite reads it back.
         /// </summary>
         public const string DatetimeText = "yyyy-MM-dd HH:mm:ss.fff";
-    }
-
-    /// <summary>
-    /// CONVERT(DATETIME, x, 9) for x as SqlDateTime.ToString() writes it, in this machine's culture.
-    /// </summary>
-    [SqliteFunction(Name = "tsql_convert_datetime", Arguments = 1, FuncType = FunctionType.Scalar)]
-    class ConvertDatetime : SqliteFunction
-    {
-        public override object Invoke(object[] args)
-        {
-            if (args[0] == null || args[0] is DBNull)
-                return DBNull.Value;
-            return DateTime.Parse(args[0].ToString(), CultureInfo.CurrentCulture).ToString(Databases.DatetimeText);
-        }
-    }
-
-    /// <summary>
-    /// CURRENT_TIMESTAMP: the local time, as on SQL Server.
-    /// </summary>
-    [SqliteFunction(Name = "tsql_current_timestamp", Arguments = 0, FuncType = FunctionType.Scalar)]
-    class CurrentTimestamp : SqliteFunction
-    {
-        public override object Invoke(object[] args)
-        {
-            return DateTime.Now.ToString(Databases.DatetimeText);
-        }
     }
 
     /// <summary>
@@ -387,7 +368,7 @@ namespace SqlServerStub
             {
                 return Failure(8016, ex.Message, true);
             }
-            Dictionary<string, object> parameters = new Dictionary<string, object>();
+            Dictionary<string, object> parameters = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
             for (int i = 2; i < values.Count; i++)
                 parameters[values[i].Key] = values[i].Value;
             return Execute((string)values[0].Value, parameters, true);
@@ -440,7 +421,7 @@ namespace SqlServerStub
                 BinaryWriter w = new BinaryWriter(buffer, Encoding.Unicode);
                 lock (Databases.Sync)
                 {
-                    using (SqliteCommand cmd = new SqliteCommand(Databases.Translate(sql), db))
+                    using (SqliteCommand cmd = new SqliteCommand(Databases.Translate(sql, parameters), db))
                     {
                         foreach (KeyValuePair<string, object> parameter in parameters)
                             cmd.Parameters.AddWithValue(parameter.Key, parameter.Value);
@@ -465,7 +446,7 @@ namespace SqlServerStub
                 w.Flush();
                 return buffer.ToArray();
             }
-            catch (SqliteException ex)
+            catch (Exception ex)
             {
                 return Failure(50000, ex.Message, rpc);
             }
