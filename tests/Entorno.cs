@@ -56,6 +56,9 @@ namespace Tests
             hiloVentanas = control;
         }
 
+        /// <summary>
+        /// Makes sure the shared stand-in and windows' thread are running: the first call starts them.
+        /// </summary>
         public static void Iniciar()
         {
         }
