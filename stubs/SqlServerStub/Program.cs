@@ -417,34 +417,30 @@ namespace SqlServerStub
         {
             try
             {
-                MemoryStream buffer = new MemoryStream();
-                BinaryWriter w = new BinaryWriter(buffer, Encoding.Unicode);
-                lock (Databases.Sync)
+                return Tokens(delegate(BinaryWriter w)
                 {
-                    using (SqliteCommand cmd = new SqliteCommand(Databases.Translate(sql, parameters), db))
+                    lock (Databases.Sync)
                     {
-                        foreach (KeyValuePair<string, object> parameter in parameters)
-                            cmd.Parameters.AddWithValue(parameter.Key, parameter.Value);
-                        using (SqliteDataReader reader = cmd.ExecuteReader())
+                        using (SqliteCommand cmd = new SqliteCommand(Databases.Translate(sql, parameters), db))
                         {
-                            if (reader.FieldCount > 0)
+                            foreach (KeyValuePair<string, object> parameter in parameters)
+                                cmd.Parameters.AddWithValue(parameter.Key, parameter.Value);
+                            using (SqliteDataReader reader = cmd.ExecuteReader())
                             {
-                                int rows = WriteResult(w, reader);
-                                WriteDone(w, rpc ? DoneInProc : Done, (ushort)(DoneCount | (rpc ? DoneMore : 0)), SelectCommand, rows);
+                                bool query = reader.FieldCount > 0;
+                                long rows = query ? WriteResult(w, reader) : reader.RecordsAffected;
+                                WriteDone(w, rpc ? DoneInProc : Done, (ushort)(DoneCount | (rpc ? DoneMore : 0)),
+                                    query ? SelectCommand : (ushort)0, rows);
                             }
-                            else
-                                WriteDone(w, rpc ? DoneInProc : Done, (ushort)(DoneCount | (rpc ? DoneMore : 0)), 0, reader.RecordsAffected);
                         }
                     }
-                }
-                if (rpc)
-                {
-                    w.Write(ReturnStatus);
-                    w.Write(0);
-                    WriteDone(w, DoneProc, 0, 0, 0);
-                }
-                w.Flush();
-                return buffer.ToArray();
+                    if (rpc)
+                    {
+                        w.Write(ReturnStatus);
+                        w.Write(0);
+                        WriteDone(w, DoneProc, 0, 0, 0);
+                    }
+                });
             }
             catch (Exception ex)
             {
