@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -29,9 +30,21 @@ namespace Tests
             lector.LeerDatos(Mensajes.Solicitud(p11, p37, moneda));
             lector.LeerDatos(Mensajes.Respuesta(p11, p37, moneda));
 
-            new Sentinel.Traductor().GuardaSentinel();
+            // A culture that writes the day first, as a machine in Mexico does.
+            CultureInfo cultura = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("es-MX");
+            try
+            {
+                new Sentinel.Traductor().GuardaSentinel();
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = cultura;
+            }
 
             Assert.Equal(new[] { "1", "1" }, Entorno.Filas("DBTraductor", "select sentinel from tbl_tra_iso where P_11=@p0", p11).Select(f => f[0]));
+            Assert.Equal(Entorno.Filas("DBTraductor", "select FECHA_INS from tbl_tra_iso where P_11=@p0 and sentinel=1 and H_0007='0210'", p11).Single(),
+                Entorno.Filas("DBSentinel", "select FECHA_INS from sss_trans").Single());
             return Entorno.Filas("DBSentinel", "select P_4_484, P_4_OTRA, P_49, SUB_43_TRM_OW, SUB_125_DRAFT, P_38, P_39, H_0007,"
                 + " SUB_63_Q2, SUB_63_Q1, SUB_63_C0, SUB_63_04, P_37, P_11 from sss_trans").Single();
         }
@@ -52,14 +65,33 @@ namespace Tests
         }
 
         [Fact]
-        public void APendingRowWithoutP37IsDeleted()
+        public void APendingRowWithoutP37IsDeletedAndARequestWithTheSameP11Stays()
         {
+            new LeerMensaje().LeerDatos(Mensajes.Solicitud("300003", "000000300003"));
             Entorno.Filas("DBTraductor", "insert into tbl_tra_iso (P_11, P_37, FECHA_INS, sentinel) values (@p0, '', CURRENT_TIMESTAMP, 0)", "300003");
 
             new Sentinel.Traductor().GuardaSentinel();
 
-            Assert.Empty(Entorno.Filas("DBTraductor", "select P_11 from tbl_tra_iso where P_11=@p0", "300003"));
+            Assert.Equal(new[] { "000000300003" }, Entorno.Filas("DBTraductor", "select P_37 from tbl_tra_iso where P_11=@p0", "300003").Select(f => f[0]));
             Assert.Empty(Entorno.Filas("DBSentinel", "select P_11 from sss_trans"));
+        }
+
+        [Fact]
+        public void AShortOrNullS95IsStoredAsItIs()
+        {
+            LeerMensaje lector = new LeerMensaje();
+            foreach (string p11 in new[] { "300004", "300005" })
+            {
+                lector.LeerDatos(Mensajes.Solicitud(p11, "000000" + p11));
+                lector.LeerDatos(Mensajes.Respuesta(p11, "000000" + p11));
+            }
+            Entorno.Filas("DBTraductor", "update tbl_tra_iso set S_95=@p0 where P_11=@p1", "12345", "300004");
+            Entorno.Filas("DBTraductor", "update tbl_tra_iso set S_95=NULL where P_11=@p0", "300005");
+
+            new Sentinel.Traductor().GuardaSentinel();
+            new Sentinel.Traductor().GuardaSentinel();
+
+            Assert.Equal(new[] { "300004 12345", "300005 " }, Entorno.Filas("DBSentinel", "select P_11, S_95 from sss_trans order by P_11").Select(f => f[0] + " " + f[1]));
         }
     }
 

@@ -65,8 +65,8 @@ namespace Sentinel
                     mensaje.SUB_60_T_LN=myReader.GetSqlValue(19).ToString();					
                     mensaje.SUB_63_04 =myReader.GetSqlValue(20).ToString();                     
                     mensaje.SUB_35_ED =myReader.GetSqlValue(21).ToString();
-                    mensaje.S_95 =myReader.GetSqlValue(22).ToString();
-                    mensaje.Fecha_ins=myReader.GetSqlValue(23).ToString();
+                    mensaje.S_95 =myReader.IsDBNull(22) ? null : myReader.GetSqlValue(22).ToString();
+                    mensaje.Fecha_ins=myReader.IsDBNull(23) ? null : myReader.GetDateTime(23).ToString("MMM dd yyyy hh:mm:ss:ffftt", System.Globalization.CultureInfo.InvariantCulture);
 					
 				}
                 myReader.Close();
@@ -129,7 +129,8 @@ namespace Sentinel
                 }
                 else
                 {
-                    sql= "delete from tbl_tra_iso where P_37=@P_37 or P_11=@P_11";
+                    // Only rows lacking a key go: a complete row that shares the other key stays.
+                    sql= "delete from tbl_tra_iso where (P_37=@P_37 or P_11=@P_11) and (P_37='' or P_11='')";
 
                     SelectComando = new System.Data.SqlClient.SqlCommand(sql, dbMysql);
                     SelectComando.Parameters.AddWithValue("@P_37", mensaje.P_37);
@@ -206,8 +207,8 @@ namespace Sentinel
 						else
 							sql = sql  + "NULL,";
 
-						// Style 9 makes SQL Server parse Fecha_ins as the text produced by reading
-						// FECHA_INS into a string earlier.
+						// Fecha_ins was read into style 9's own text (mon dd yyyy hh:mi:ss:mmmAM) in
+						// the invariant culture, so SQL Server reads it back whatever the local culture.
 						sql = sql + "convert(DATETIME,@Fecha_ins,9),";
 						SelectComando.Parameters.AddWithValue("@Fecha_ins", mensaje.Fecha_ins);
 						sql = sql + "@H_0002,";
@@ -308,7 +309,7 @@ namespace Sentinel
 						if (!(mensaje.S_95==null) & mensaje.S_95!="")
 						{
 							sql = sql + "@S_95,";
-							SelectComando.Parameters.AddWithValue("@S_95", mensaje.S_95.Substring(0,12));
+							SelectComando.Parameters.AddWithValue("@S_95", mensaje.S_95.Substring(0,System.Math.Min(12,mensaje.S_95.Length)));
 						}
 						else
 							sql = sql  + "NULL,";

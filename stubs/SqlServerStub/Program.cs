@@ -101,9 +101,10 @@ namespace SqlServerStub
         }
 
         /// <summary>
-        /// The T-SQL that the project sends, in SQLite's words. CONVERT(DATETIME, @x, 9) takes
-        /// @x as SqlDateTime.ToString() writes it, in this machine's culture, and becomes @x
-        /// holding the datetime as it is kept here.
+        /// The T-SQL that the project sends, in SQLite's words. CONVERT(DATETIME, @x, 9) reads @x
+        /// as style 9 (mon dd yyyy hh:mi:ss:mmmAM) or, like a us_english login, any other form with
+        /// the month first, whatever the client's culture, and becomes @x holding the datetime as
+        /// it is kept here.
         /// </summary>
         public static string Translate(string sql, Dictionary<string, object> parameters)
         {
@@ -114,7 +115,9 @@ namespace SqlServerStub
             {
                 string name = convert.Groups[1].Value;
                 DateTime value;
-                if (!DateTime.TryParse(Convert.ToString(parameters[name]), CultureInfo.CurrentCulture, DateTimeStyles.None, out value))
+                string text = Convert.ToString(parameters[name]);
+                if (!DateTime.TryParseExact(text, "MMM d yyyy h:mm:ss:ffftt", CultureInfo.InvariantCulture, DateTimeStyles.None, out value)
+                    && !DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out value))
                     throw new FormatException("Conversion failed when converting date and/or time from character string.");
                 parameters[name] = value.ToString(DatetimeText);
                 return name;
