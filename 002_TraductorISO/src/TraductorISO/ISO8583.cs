@@ -10,8 +10,8 @@ namespace TraductorISO
         /// <summary>
         /// Decodes one message by consuming text from the front. The order of the cases matters:
         /// each field is cut at a fixed or length-prefixed width. A set bit with no case here
-        /// consumes nothing, so every later field is read from the wrong offset. Any exception is
-        /// swallowed, and the partly filled object is returned.
+        /// consumes nothing, so every later field is read from the wrong offset. An exception (a
+        /// field shorter than its width, a length prefix that is not a number) goes to the caller.
         /// </summary>
         public entMensaje ValidaISO(string text)
         {
@@ -76,7 +76,6 @@ namespace TraductorISO
                                 lvObjMensaje.DataElement2 = temp.Substring(0, 16);
                                 temp = temp.Substring(16);
                                 Console.Out.WriteLine("P_2: " + lvObjMensaje.DataElement2);
-                                P2_Bitmap = P3_Bitmap;
                                 break;
                             case 3:
                                 lvObjMensaje.DataElement3 = temp.Substring(0, 6);
@@ -261,12 +260,16 @@ namespace TraductorISO
                                     temp = temp.Substring(3);
                                 }
                                 Console.Out.WriteLine("P_48: " + lvObjMensaje.DataElement48);
-                                // The subfields use offsets that include the 3-digit prefix. The
-                                // value needs at least 27 characters, or Substring throws.
-                                lvObjMensaje.SUB_48_R_ID = lvObjMensaje.DataElement48.Substring(3, 19);
-                                Console.Out.WriteLine("SUB_48_R_ID: " + lvObjMensaje.SUB_48_R_ID);
-                                lvObjMensaje.SUB_48_R_GR = lvObjMensaje.DataElement48.Substring(19, 8);
-                                Console.Out.WriteLine("SUB_48_R_GR: " + lvObjMensaje.SUB_48_R_GR);
+                                // The subfields use offsets that include the 3-digit prefix: the
+                                // retailer id (19) then its group (8). A value present needs at
+                                // least 30 characters, or Substring throws; a blank one has none.
+                                if (long_campo != 0)
+                                {
+                                    lvObjMensaje.SUB_48_R_ID = lvObjMensaje.DataElement48.Substring(3, 19);
+                                    Console.Out.WriteLine("SUB_48_R_ID: " + lvObjMensaje.SUB_48_R_ID);
+                                    lvObjMensaje.SUB_48_R_GR = lvObjMensaje.DataElement48.Substring(22, 8);
+                                    Console.Out.WriteLine("SUB_48_R_GR: " + lvObjMensaje.SUB_48_R_GR);
+                                }
                                 break;
                             case 49:
                                 lvObjMensaje.DataElement49 = temp.Substring(0, 3);
@@ -359,10 +362,10 @@ namespace TraductorISO
                     }
                     P1_Bitmap = P1_Bitmap.Substring(1);
                 }
-                // Calcular II-Bitmap secundario
+                // Calcular II-Bitmap secundario; without field 1 it is empty and no field is read.
                 P3_Bitmap = hex2binary2(P2_Bitmap);
                 Console.Out.WriteLine("P1-Secundary Bitmap: " + P3_Bitmap);
-                for (int p = 65; p <= 128; p++)
+                for (int p = 65; p <= 128 && P3_Bitmap.Length > 0; p++)
                 {
                     if (P3_Bitmap.Substring(0, 1).Equals("1"))
                     {
@@ -470,6 +473,7 @@ namespace TraductorISO
             }
             catch (Exception ex)
             {
+                throw;
             }
             return lvObjMensaje;
         }
@@ -745,6 +749,7 @@ namespace TraductorISO
             catch (Exception ex)
             {
                 Console.Out.WriteLine("Error validar Echo: " + ex);
+                msg_ech = "";
             }
             return msg_ech;
         }

@@ -18,15 +18,16 @@ namespace TraductorISO
             entMensaje objMensaje;
             string sError = string.Empty;
             string respuesta = string.Empty;
-            try
+            string eco = string.Empty;
+            Parser parser = new Parser();
+
+            System.Collections.ArrayList mensajes = parser.ParseMensaje(mensaje);
+
+            // Each part from the parser is handled alone. An exception in one part is logged and
+            // the remaining parts still go through, because the catch is inside the loop.
+            foreach (string s in mensajes)
             {
-                Parser parser = new Parser();
-
-                System.Collections.ArrayList mensajes = parser.ParseMensaje(mensaje);
-
-                // Each part from the parser is handled alone. An exception in one part skips all
-                // remaining parts, because the catch is outside the loop.
-                foreach (string s in mensajes)
+                try
                 {
                     // Only Environment.NewLine sequences are removed. A lone "\n" or "\r" stays in
                     // the text.
@@ -39,14 +40,16 @@ namespace TraductorISO
                     mensaje = ValidarMensaje2(mensaje);
                     respuesta = objISO.ValidaMensaje(mensaje);
 
-                    // For an echo ("0800"), the value from ValidaEcho is what gets returned. Every
-                    // other branch clears respuesta, so only echoes produce a reply.
+                    // For an echo ("0800"), the value from ValidaEcho is kept in eco, which is what
+                    // gets returned: the replies of every echo in the block, in order. Only echoes
+                    // produce a reply.
                     if (respuesta.Equals("0800"))
                     {
                         // Only echo messages get their trailing characters cut back to a final "1"
                         // before ValidaEcho.
                         mensaje = ValidarMensaje(mensaje);
                         respuesta = objISO.ValidaEcho(mensaje);
+                        eco = eco + respuesta;
                     }
                     else
                     {
@@ -76,22 +79,20 @@ namespace TraductorISO
                         }
                     }
                 }
+                catch (Exception ex)
+                {
+                    LimpiarLog();
+                    // The daily error file name is unpadded so that LimpiarLog can find it later. The
+                    // file is relative to the current working directory.
+                    string datosErrorTrans = "err" + System.DateTime.Now.Year.ToString() + "-" + System.DateTime.Now.Month.ToString() + "-" + System.DateTime.Now.Day.ToString() + ".xml";
+                    StreamWriter Logerr = File.AppendText(datosErrorTrans);
+                    Logerr.WriteLine("Mensaje:" + System.DateTime.Now.Date.ToShortDateString() + " " + System.DateTime.Now.TimeOfDay.ToString() + " " + ex.ToString());
+                    Logerr.WriteLine("+++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++");
+                    Logerr.Close();
+                    // An echo reply already built is kept.
+                }
             }
-            catch (Exception ex)
-            {
-                LimpiarLog();
-                // The daily error file name is unpadded so that LimpiarLog can find it later. The
-                // file is relative to the current working directory.
-                string datosErrorTrans = "err" + System.DateTime.Now.Year.ToString() + "-" + System.DateTime.Now.Month.ToString() + "-" + System.DateTime.Now.Day.ToString() + ".xml";
-                StreamWriter Logerr = File.AppendText(datosErrorTrans);
-                Logerr.WriteLine("Mensaje:" + System.DateTime.Now.Date.ToShortDateString() + " " + System.DateTime.Now.TimeOfDay.ToString() + " " + ex.ToString());
-                Logerr.WriteLine("+++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++");
-                Logerr.Close();
-                // On error, returns the reply of the last part that finished. An echo reply
-                // already built is kept.
-                return respuesta;
-            }
-            return respuesta;
+            return eco;
         }
 
         /// <summary>
@@ -151,7 +152,8 @@ namespace TraductorISO
                 Logerr.WriteLine("Mensaje:" + System.DateTime.Now.Date.ToShortDateString() + " " + System.DateTime.Now.TimeOfDay.ToString() + " " + ex.ToString());
                 Logerr.WriteLine("+++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++");
                 Logerr.Close();
-                return respuesta;
+                // respuesta holds only the message type here, which is no reply.
+                return string.Empty;
             }
             return respuesta;
         }
