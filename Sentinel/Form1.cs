@@ -67,10 +67,10 @@ namespace Sentinel
             // it ends the program.
             Thread poller = new Thread(delegate()
             {
-                Traductor Guarda2 = new Traductor();
+                Traductor traductor = new Traductor();
                 while (true)
                 {
-                    Guarda2.GuardaSentinel();
+                    traductor.GuardaSentinel();
                     Thread.Sleep(1);
                 }
             });

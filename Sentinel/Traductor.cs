@@ -8,7 +8,7 @@ namespace Sentinel
 		public void GuardaSentinel()
 		{
 
-			System.Data.SqlClient.SqlConnection dbMysql = null;
+			System.Data.SqlClient.SqlConnection con = null;
 			
 			System.Data.SqlClient.SqlCommand SelectComando = null;
 			
@@ -33,11 +33,11 @@ namespace Sentinel
 				sql=sql  + " from tbl_tra_iso";
 				sql=sql  + " where sentinel=0 order by FECHA_INS asc";
 
-				dbMysql = new System.Data.SqlClient.SqlConnection(System.Configuration.ConfigurationSettings.AppSettings["DBTraductor"]);
+				con = new System.Data.SqlClient.SqlConnection(System.Configuration.ConfigurationSettings.AppSettings["DBTraductor"]);
 				
-				dbMysql.Open();
+				con.Open();
 				
-				SelectComando = new System.Data.SqlClient.SqlCommand(sql, dbMysql);
+				SelectComando = new System.Data.SqlClient.SqlCommand(sql, con);
 
 				System.Data.SqlClient.SqlDataReader myReader=SelectComando.ExecuteReader();
 				
@@ -82,7 +82,7 @@ namespace Sentinel
 					sql=sql  + " from tbl_tra_iso where sentinel=1";
 					sql=sql  + " and P_37=@P_37 and P_11=@P_11";
 
-                    SelectComando = new System.Data.SqlClient.SqlCommand(sql, dbMysql);
+                    SelectComando = new System.Data.SqlClient.SqlCommand(sql, con);
                     SelectComando.Parameters.AddWithValue("@P_37", mensaje.P_37);
                     SelectComando.Parameters.AddWithValue("@P_11", mensaje.P_11);
 
@@ -132,7 +132,7 @@ namespace Sentinel
                     // Only rows lacking a key go: a complete row that shares the other key stays.
                     sql= "delete from tbl_tra_iso where (P_37=@P_37 or P_11=@P_11) and (P_37='' or P_11='')";
 
-                    SelectComando = new System.Data.SqlClient.SqlCommand(sql, dbMysql);
+                    SelectComando = new System.Data.SqlClient.SqlCommand(sql, con);
                     SelectComando.Parameters.AddWithValue("@P_37", mensaje.P_37);
                     SelectComando.Parameters.AddWithValue("@P_11", mensaje.P_11);
 
@@ -143,7 +143,7 @@ namespace Sentinel
                 // being picked again on the next call.
                 sql= "update tbl_tra_iso set sentinel=1 where P_37=@P_37 and P_11=@P_11";
 				
-                SelectComando = new System.Data.SqlClient.SqlCommand(sql, dbMysql);
+                SelectComando = new System.Data.SqlClient.SqlCommand(sql, con);
                 SelectComando.Parameters.AddWithValue("@P_37", mensaje.P_37);
                 SelectComando.Parameters.AddWithValue("@P_11", mensaje.P_11);
 
@@ -156,7 +156,7 @@ namespace Sentinel
 				// The translator connection is closed before the variable is reused for the
 				// DBSentinel connection. The finally block then closes only that second
 				// connection.
-				dbMysql.Close();
+				con.Close();
 
 
 
@@ -326,12 +326,12 @@ namespace Sentinel
 						// The insert runs against a separate database, so it is not part of any
 						// transaction with the update above. A failure here leaves the record
 						// marked as processed.
-						dbMysql = new System.Data.SqlClient.SqlConnection(System.Configuration.ConfigurationSettings.AppSettings["DBSentinel"]);
+						con = new System.Data.SqlClient.SqlConnection(System.Configuration.ConfigurationSettings.AppSettings["DBSentinel"]);
 						
-						dbMysql.Open();
+						con.Open();
 						
 						SelectComando.CommandText = sql;
-						SelectComando.Connection = dbMysql;
+						SelectComando.Connection = con;
 
 						No_Rows =SelectComando.ExecuteNonQuery();
 					
@@ -348,8 +348,8 @@ namespace Sentinel
 			{	
                 if (SelectComando != null)
                     SelectComando.Dispose();
-                if (dbMysql != null)
-                    dbMysql.Close();
+                if (con != null)
+                    con.Close();
 			}            
 					
       
@@ -403,8 +403,8 @@ namespace Sentinel
 		}
 
 		/// <summary>
-		/// Reads fixed-width pieces in the order year(4), month(2), hour(2), minute(2), second(2),
-		/// fraction(2). For example, "00000102030405" becomes "0000-01-02 03:04:05". The input
+		/// Reads fixed-width pieces in the order year(4), month(2), day(2), hour(2), minute(2),
+		/// second(2). For example, "00000102030405" becomes "0000-01-02 03:04:05". The input
 		/// needs at least 14 characters or Substring throws.
 		/// </summary>
 		public string Formato( string campo)
@@ -416,6 +416,9 @@ namespace Sentinel
 			string FMonth=campo.Substring(0,2);
 			campo=campo.Substring(2);
 
+			string FDay=campo.Substring(0,2);
+			campo=campo.Substring(2);
+
 			string FHour=campo.Substring(0,2);
 			campo=campo.Substring(2);
 
@@ -423,11 +426,8 @@ namespace Sentinel
 			campo=campo.Substring(2);
 
 			string FSec=campo.Substring(0,2);
-			campo=campo.Substring(2);
 
-			string FMSec=campo.Substring(0,2);
-
-			string FeFormato= FYear + "-" +	FMonth + "-" + FHour + " " + FMin + ":" + FSec + ":" + FMSec;
+			string FeFormato= FYear + "-" +	FMonth + "-" + FDay + " " + FHour + ":" + FMin + ":" + FSec;
 			
 			return FeFormato;
 		}

@@ -44,15 +44,15 @@ namespace TraductorISO
                 lvObjMensaje.HeaderPart6 = temp.Substring(0, 1);
                 temp = temp.Substring(1);
                 Console.Out.WriteLine("H_0006: " + lvObjMensaje.HeaderPart6);
-                lvObjMensaje.HeaderPart7 = temp.Substring(0, 4);
+                lvObjMensaje.MessageType = temp.Substring(0, 4);
                 temp = temp.Substring(4);
-                Console.Out.WriteLine("H_0007: " + lvObjMensaje.HeaderPart7);
+                Console.Out.WriteLine("H_0007: " + lvObjMensaje.MessageType);
 
                 // P - Bitmap primario
-                lvObjMensaje.HeaderPart8 = temp.Substring(0, 16);
+                lvObjMensaje.PrimaryBitmap = temp.Substring(0, 16);
                 temp = temp.Substring(16);
-                Console.Out.WriteLine("H_0008: " + lvObjMensaje.HeaderPart8);
-                P1_Bitmap = hex2binary(lvObjMensaje.HeaderPart8);
+                Console.Out.WriteLine("H_0008: " + lvObjMensaje.PrimaryBitmap);
+                P1_Bitmap = hex2binary(lvObjMensaje.PrimaryBitmap);
                 Console.Out.WriteLine("Primary Bitmap: " + P1_Bitmap);
 
                 // P1_Bitmap is shortened by one character per pass, so its first character is
@@ -363,7 +363,7 @@ namespace TraductorISO
                     P1_Bitmap = P1_Bitmap.Substring(1);
                 }
                 // Calcular II-Bitmap secundario; without field 1 it is empty and no field is read.
-                P3_Bitmap = hex2binary2(P2_Bitmap);
+                P3_Bitmap = hex2binaryPorByte(P2_Bitmap);
                 Console.Out.WriteLine("P1-Secundary Bitmap: " + P3_Bitmap);
                 for (int p = 65; p <= 128 && P3_Bitmap.Length > 0; p++)
                 {
@@ -520,7 +520,7 @@ namespace TraductorISO
         /// Decodes byte by byte, so an odd-length input throws. Each byte's binary text is read as
         /// a decimal number only to zero-pad it to 8 digits: "0A" gives "1010", then "00001010".
         /// </summary>
-        private string hex2binary2(string hex2)
+        private string hex2binaryPorByte(string hex2)
         {
             string valor = hex2;
             string result = "";
@@ -755,21 +755,21 @@ namespace TraductorISO
         }
 
         /// <summary>
-        /// Despite the variable names, this returns MMDD. For example, month 7, day 4 gives "0704".
+        /// Returns MMDD. For example, month 7, day 4 gives "0704".
         /// </summary>
         private string CalcularFecha()
         {
-            string day = DateTime.Now.Month.ToString();
-
-            if (day.Length == 1)
-                day = "0" + day;
-
-            string month = DateTime.Now.Day.ToString();
+            string month = DateTime.Now.Month.ToString();
 
             if (month.Length == 1)
                 month = "0" + month;
 
-            string date = day + month;
+            string day = DateTime.Now.Day.ToString();
+
+            if (day.Length == 1)
+                day = "0" + day;
+
+            string date = month + day;
 
             return date;
         }

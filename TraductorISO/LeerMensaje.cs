@@ -37,7 +37,7 @@ namespace TraductorISO
                     ISO8583 objISO = new ISO8583();
                     // The leading junk must be removed before ValidaMensaje, or the message type
                     // is read from the wrong offset.
-                    mensaje = ValidarMensaje2(mensaje);
+                    mensaje = ValidarInicio(mensaje);
                     respuesta = objISO.ValidaMensaje(mensaje);
 
                     // For an echo ("0800"), the value from ValidaEcho is kept in eco, which is what
@@ -111,7 +111,7 @@ namespace TraductorISO
             try
             {
                 ISO8583 objISO = new ISO8583();
-                mensaje = ValidarMensaje2(mensaje);
+                mensaje = ValidarInicio(mensaje);
                 respuesta = objISO.ValidaMensaje(mensaje);
 
                 if (respuesta.Equals("0800"))
@@ -385,7 +385,7 @@ namespace TraductorISO
         /// Only trims the front up to the first "I". The end is left alone so the type check sees
         /// the full body. If there is no "I", this throws the same way ValidarMensaje does.
         /// </summary>
-        private string ValidarMensaje2(string mensaje)
+        private string ValidarInicio(string mensaje)
         {
             int con = 0;
             mensaje = mensaje.Trim();

@@ -40,8 +40,8 @@ namespace TraductorISO
                 cadSQL = cadSQL + Parametro(parametros, entidad.HeaderPart4) + ",";
                 cadSQL = cadSQL + Parametro(parametros, entidad.HeaderPart5) + ",";
                 cadSQL = cadSQL + Parametro(parametros, entidad.HeaderPart6) + ",";
-                cadSQL = cadSQL + Parametro(parametros, entidad.HeaderPart7) + ",";
-                cadSQL = cadSQL + Parametro(parametros, entidad.HeaderPart8) + ",";
+                cadSQL = cadSQL + Parametro(parametros, entidad.MessageType) + ",";
+                cadSQL = cadSQL + Parametro(parametros, entidad.PrimaryBitmap) + ",";
                 cadSQL = cadSQL + Parametro(parametros, entidad.DataElement1) + ",";
                 cadSQL = cadSQL + Parametro(parametros, entidad.DataElement2) + ",";
                 cadSQL = cadSQL + Parametro(parametros, entidad.DataElement3) + ",";
@@ -171,8 +171,8 @@ namespace TraductorISO
                 cadSQL = cadSQL + Parametro(parametros, entidad.HeaderPart4) + ",";
                 cadSQL = cadSQL + Parametro(parametros, entidad.HeaderPart5) + ",";
                 cadSQL = cadSQL + Parametro(parametros, entidad.HeaderPart6) + ",";
-                cadSQL = cadSQL + Parametro(parametros, entidad.HeaderPart7) + ",";
-                cadSQL = cadSQL + Parametro(parametros, entidad.HeaderPart8) + ",";
+                cadSQL = cadSQL + Parametro(parametros, entidad.MessageType) + ",";
+                cadSQL = cadSQL + Parametro(parametros, entidad.PrimaryBitmap) + ",";
                 cadSQL = cadSQL + Parametro(parametros, entidad.DataElement1) + ",";
                 cadSQL = cadSQL + Parametro(parametros, entidad.DataElement2) + ",";
                 cadSQL = cadSQL + Parametro(parametros, entidad.DataElement3) + ",";
@@ -376,7 +376,7 @@ namespace TraductorISO
                 // Field 39 is written a second time here on purpose, because the column layout
                 // needs it in two positions.
                 cadSQL = cadSQL + Parametro(parametros, entidad.DataElement39) + ",";
-                cadSQL = cadSQL + Parametro(parametros, entidad.HeaderPart7) + ",";
+                cadSQL = cadSQL + Parametro(parametros, entidad.MessageType) + ",";
                 cadSQL = cadSQL + "NULL,";
                
 

@@ -1,9 +1,9 @@
 namespace TraductorISO
 {
     /// <summary>
-    /// One message, field by field, as plain strings. Header parts are h_0001 to h_0008,
-    /// DataElement/SystemElement are the numbered fields, and SUB_ entries are pieces split out of
-    /// a parent field.
+    /// One message, field by field, as plain strings. Header parts are h_0001 to h_0006, then the
+    /// message type and the primary bitmap, DataElement/SystemElement are the numbered fields, and
+    /// SUB_ entries are pieces split out of a parent field.
     /// </summary>
     public class entMensaje
     {
@@ -128,16 +128,16 @@ namespace TraductorISO
             set { h_0006 = value; }
         }
         /// <summary>
-        /// HeaderPart7 is stored as column H_0007, which GuardaSentinel filters on
+        /// MessageType is stored as column H_0007, which GuardaSentinel filters on
         /// ('0200','0220','0420') when it looks up the earlier row.
         /// </summary>
-        public string HeaderPart7
+        public string MessageType
         {
             get { return h_0007; }
             set { h_0007 = value; }
         }
 
-        public string HeaderPart8
+        public string PrimaryBitmap
         {
             get { return h_0008; }
             set { h_0008 = value; }
