@@ -18,7 +18,6 @@ namespace Sentinel
 
             entMensaje mensaje = new entMensaje();
 
-			int No_Rows=0;
 			mensaje.P_11="";
 			mensaje.P_37="";
 
@@ -136,7 +135,7 @@ namespace Sentinel
                     SelectComando.Parameters.AddWithValue("@P_37", mensaje.P_37);
                     SelectComando.Parameters.AddWithValue("@P_11", mensaje.P_11);
 
-                    No_Rows=SelectComando.ExecuteNonQuery();
+                    SelectComando.ExecuteNonQuery();
                 }
 
                 // The update runs after either branch. This keeps the same pending record from
@@ -147,7 +146,7 @@ namespace Sentinel
                 SelectComando.Parameters.AddWithValue("@P_37", mensaje.P_37);
                 SelectComando.Parameters.AddWithValue("@P_11", mensaje.P_11);
 
-                No_Rows=SelectComando.ExecuteNonQuery();
+                SelectComando.ExecuteNonQuery();
 				SelectComando.Dispose();
 
 
@@ -333,7 +332,7 @@ namespace Sentinel
 						SelectComando.CommandText = sql;
 						SelectComando.Connection = con;
 
-						No_Rows =SelectComando.ExecuteNonQuery();
+						SelectComando.ExecuteNonQuery();
 					
 					}
 				}

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using entMensaje=TraductorISO.entMensaje;
 
 namespace TraductorISO
 {
@@ -61,8 +60,7 @@ namespace TraductorISO
                 {
                     if (P1_Bitmap.Substring(0, 1).Equals("1"))
                     {
-                        int numCampo = p;
-                        switch (numCampo)
+                        switch (p)
                         {
                             case 1:
                                 lvObjMensaje.DataElement1 = temp.Substring(0, 16);
@@ -324,7 +322,6 @@ namespace TraductorISO
                                 long_campo = lvObjMensaje.DataElement63.IndexOf("! Q2");
                                 if (long_campo != -1)
                                 {
-                                    M_fijo = lvObjMensaje.DataElement63.Substring(long_campo);
                                     lvObjMensaje.SUB_63_Q2 = lvObjMensaje.DataElement63.Substring(long_campo, 12);
                                 }
                                 Console.Out.WriteLine("SUB_63_Q2: " + lvObjMensaje.SUB_63_Q2);
@@ -339,7 +336,6 @@ namespace TraductorISO
                                 long_campo = lvObjMensaje.DataElement63.IndexOf("! Q1");
                                 if (long_campo != -1)
                                 {
-                                    M_fijo = lvObjMensaje.DataElement63.Substring(long_campo);
                                     // Q1 runs from its marker up to the next " !" separator, so
                                     // that separator must follow it.
                                     posicion = lvObjMensaje.DataElement63.Substring(long_campo).IndexOf(" !");
@@ -369,8 +365,7 @@ namespace TraductorISO
                 {
                     if (P3_Bitmap.Substring(0, 1).Equals("1"))
                     {
-                        int numCampo = p;
-                        switch (numCampo)
+                        switch (p)
                         {
                             case 70:
                                 M_fijo = temp.Substring(0, 3);
@@ -471,7 +466,7 @@ namespace TraductorISO
                     P3_Bitmap = P3_Bitmap.Substring(1);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 throw;
             }
@@ -520,9 +515,8 @@ namespace TraductorISO
         /// Decodes byte by byte, so an odd-length input throws. Each byte's binary text is read as
         /// a decimal number only to zero-pad it to 8 digits: "0A" gives "1010", then "00001010".
         /// </summary>
-        private string hex2binaryPorByte(string hex2)
+        private string hex2binaryPorByte(string valor)
         {
-            string valor = hex2;
             string result = "";
 
             for (int i = 0; i < valor.Length; i += 2)
@@ -634,7 +628,7 @@ namespace TraductorISO
                     msg_type = "";
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 msg_type = "";
             }

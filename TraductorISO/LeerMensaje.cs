@@ -16,7 +16,6 @@ namespace TraductorISO
         public string RecibirMensaje(string mensaje)
         {
             entMensaje objMensaje;
-            string sError = string.Empty;
             string respuesta = string.Empty;
             string eco = string.Empty;
             Parser parser = new Parser();
@@ -31,8 +30,7 @@ namespace TraductorISO
                 {
                     // Only Environment.NewLine sequences are removed. A lone "\n" or "\r" stays in
                     // the text.
-                    string limpio = s.Replace(Environment.NewLine, string.Empty);
-                    mensaje = limpio;
+                    mensaje = s.Replace(Environment.NewLine, string.Empty);
 
                     ISO8583 objISO = new ISO8583();
                     // The leading junk must be removed before ValidaMensaje, or the message type
@@ -103,7 +101,6 @@ namespace TraductorISO
         {
 
             entMensaje objMensaje;
-            string sError = string.Empty;
             string respuesta = string.Empty;
             // Runs outside the try, so a null mensaje throws to the caller instead of being
             // logged.

@@ -125,7 +125,7 @@ namespace TraductorISO
                 command.Parameters.AddRange(parametros.ToArray());
                 // The returned row count is not checked; an insert that affects no rows is not
                 // reported.
-                int resultado = command.ExecuteNonQuery();
+                command.ExecuteNonQuery();
             }
             catch (Exception e)
             {
@@ -251,7 +251,7 @@ namespace TraductorISO
                 con.Open();
                 command = new SqlCommand(cadSQL, con);
                 command.Parameters.AddRange(parametros.ToArray());
-                int resultado = command.ExecuteNonQuery();
+                command.ExecuteNonQuery();
             }
             catch (Exception e)
             {
@@ -297,7 +297,7 @@ namespace TraductorISO
                 command = new SqlCommand(Join, con);
                 // A null field 11 is sent as an empty string, which only matches stored rows whose
                 // P_11 is also empty.
-                command.Parameters.AddWithValue("@P_11", (object)entidad.DataElement11 ?? "");
+                command.Parameters.AddWithValue("@P_11", entidad.DataElement11 ?? "");
                
                 SqlDataReader reader = command.ExecuteReader();
                 // If several stored rows share the same P_11 and type, each one overwrites the
@@ -440,7 +440,7 @@ namespace TraductorISO
                 con.Open();
                 command = new SqlCommand(cadSQL, con);
                 command.Parameters.AddRange(parametros.ToArray());
-                int resultado = command.ExecuteNonQuery();
+                command.ExecuteNonQuery();
             }
             catch (Exception e)
             {
@@ -461,7 +461,7 @@ namespace TraductorISO
         private string Parametro(List<SqlParameter> parametros, string valor)
         {
             string nombre = "@p" + parametros.Count;
-            parametros.Add(new SqlParameter(nombre, (object)valor ?? ""));
+            parametros.Add(new SqlParameter(nombre, valor ?? ""));
             return nombre;
         }
 
