@@ -10,7 +10,7 @@ namespace Sentinel
 
 			System.Data.SqlClient.SqlConnection con = null;
 			
-			System.Data.SqlClient.SqlCommand SelectComando = null;
+			System.Data.SqlClient.SqlCommand comando = null;
 			
 
 			string sql = "";
@@ -36,9 +36,9 @@ namespace Sentinel
 				
 				con.Open();
 				
-				SelectComando = new System.Data.SqlClient.SqlCommand(sql, con);
+				comando = new System.Data.SqlClient.SqlCommand(sql, con);
 
-				System.Data.SqlClient.SqlDataReader myReader=SelectComando.ExecuteReader();
+				System.Data.SqlClient.SqlDataReader myReader=comando.ExecuteReader();
 				
 				while(myReader.Read())
 				{
@@ -81,11 +81,11 @@ namespace Sentinel
 					sql=sql  + " from tbl_tra_iso where sentinel=1";
 					sql=sql  + " and P_37=@P_37 and P_11=@P_11";
 
-                    SelectComando = new System.Data.SqlClient.SqlCommand(sql, con);
-                    SelectComando.Parameters.AddWithValue("@P_37", mensaje.P_37);
-                    SelectComando.Parameters.AddWithValue("@P_11", mensaje.P_11);
+                    comando = new System.Data.SqlClient.SqlCommand(sql, con);
+                    comando.Parameters.AddWithValue("@P_37", mensaje.P_37);
+                    comando.Parameters.AddWithValue("@P_11", mensaje.P_11);
 
-                    myReader=SelectComando.ExecuteReader();
+                    myReader=comando.ExecuteReader();
 				
                     // El datos de la segunda posta de seguridad
                     while(myReader.Read())
@@ -131,23 +131,23 @@ namespace Sentinel
                     // Only rows lacking a key go: a complete row that shares the other key stays.
                     sql= "delete from tbl_tra_iso where (P_37=@P_37 or P_11=@P_11) and (P_37='' or P_11='')";
 
-                    SelectComando = new System.Data.SqlClient.SqlCommand(sql, con);
-                    SelectComando.Parameters.AddWithValue("@P_37", mensaje.P_37);
-                    SelectComando.Parameters.AddWithValue("@P_11", mensaje.P_11);
+                    comando = new System.Data.SqlClient.SqlCommand(sql, con);
+                    comando.Parameters.AddWithValue("@P_37", mensaje.P_37);
+                    comando.Parameters.AddWithValue("@P_11", mensaje.P_11);
 
-                    SelectComando.ExecuteNonQuery();
+                    comando.ExecuteNonQuery();
                 }
 
                 // The update runs after either branch. This keeps the same pending record from
                 // being picked again on the next call.
                 sql= "update tbl_tra_iso set sentinel=1 where P_37=@P_37 and P_11=@P_11";
 				
-                SelectComando = new System.Data.SqlClient.SqlCommand(sql, con);
-                SelectComando.Parameters.AddWithValue("@P_37", mensaje.P_37);
-                SelectComando.Parameters.AddWithValue("@P_11", mensaje.P_11);
+                comando = new System.Data.SqlClient.SqlCommand(sql, con);
+                comando.Parameters.AddWithValue("@P_37", mensaje.P_37);
+                comando.Parameters.AddWithValue("@P_11", mensaje.P_11);
 
-                SelectComando.ExecuteNonQuery();
-				SelectComando.Dispose();
+                comando.ExecuteNonQuery();
+				comando.Dispose();
 
 
 
@@ -168,14 +168,14 @@ namespace Sentinel
 
 					if (mensaje.P_49.Length==3)
 					{
-						SelectComando = new System.Data.SqlClient.SqlCommand();
+						comando = new System.Data.SqlClient.SqlCommand();
 
 						// The insert lists no column names, so every value and NULL placeholder
 						// must stay in the exact column order of sss_trans. Adding or dropping one
 						// shifts every later value.
 						sql= "insert into sss_trans values(";
 						sql = sql + "@SUB_35_PAN,";
-						SelectComando.Parameters.AddWithValue("@SUB_35_PAN", mensaje.SUB_35_PAN);
+						comando.Parameters.AddWithValue("@SUB_35_PAN", mensaje.SUB_35_PAN);
 
 						// For currency 484, P_4 goes into the earlier amount column and the later
 						// one gets NULL. For any other currency it is the other way round. The two
@@ -184,24 +184,24 @@ namespace Sentinel
 						if (mensaje.P_49=="484")
 						{
 							sql = sql + "@P_4,";
-							SelectComando.Parameters.AddWithValue("@P_4", mensaje.P_4);
+							comando.Parameters.AddWithValue("@P_4", mensaje.P_4);
 						}
 						else
 							sql = sql  + "NULL,";
 						sql = sql + "@SUB_3_TR_TYP,";
-						SelectComando.Parameters.AddWithValue("@SUB_3_TR_TYP", mensaje.SUB_3_TR_TYP);
+						comando.Parameters.AddWithValue("@SUB_3_TR_TYP", mensaje.SUB_3_TR_TYP);
 
 						sql = sql + "@SUB_48_R_ID,";
-						SelectComando.Parameters.AddWithValue("@SUB_48_R_ID", mensaje.SUB_48_R_ID);
+						comando.Parameters.AddWithValue("@SUB_48_R_ID", mensaje.SUB_48_R_ID);
 						sql = sql + "@SUB_43_TRM_OW,";
-						SelectComando.Parameters.AddWithValue("@SUB_43_TRM_OW", mensaje.SUB_43_TRM_OW);
+						comando.Parameters.AddWithValue("@SUB_43_TRM_OW", mensaje.SUB_43_TRM_OW);
 						sql=sql  + "NULL,";
 
 
 						if (mensaje.P_49!="484")
 						{
 							sql = sql + "@P_4,";
-							SelectComando.Parameters.AddWithValue("@P_4", mensaje.P_4);
+							comando.Parameters.AddWithValue("@P_4", mensaje.P_4);
 						}
 						else
 							sql = sql  + "NULL,";
@@ -209,13 +209,13 @@ namespace Sentinel
 						// Fecha_ins was read into style 9's own text (mon dd yyyy hh:mi:ss:mmmAM) in
 						// the invariant culture, so SQL Server reads it back whatever the local culture.
 						sql = sql + "convert(DATETIME,@Fecha_ins,9),";
-						SelectComando.Parameters.AddWithValue("@Fecha_ins", mensaje.Fecha_ins);
+						comando.Parameters.AddWithValue("@Fecha_ins", mensaje.Fecha_ins);
 						sql = sql + "@H_0002,";
-						SelectComando.Parameters.AddWithValue("@H_0002", mensaje.H_0002);
+						comando.Parameters.AddWithValue("@H_0002", mensaje.H_0002);
 						sql = sql + "@P_38,";
-						SelectComando.Parameters.AddWithValue("@P_38", mensaje.P_38);
+						comando.Parameters.AddWithValue("@P_38", mensaje.P_38);
 						sql = sql + "@P_39,";
-						SelectComando.Parameters.AddWithValue("@P_39", mensaje.P_39);
+						comando.Parameters.AddWithValue("@P_39", mensaje.P_39);
 						sql=sql  + "NULL,";
 
 						// Only characters 10–11 of SUB_63_Q2 are stored. A value shorter than 12
@@ -223,30 +223,30 @@ namespace Sentinel
 						if (mensaje.SUB_63_Q2!=null && mensaje.SUB_63_Q2.Length>=12)
 						{
 							sql = sql + "@SUB_63_Q2,";
-							SelectComando.Parameters.AddWithValue("@SUB_63_Q2", mensaje.SUB_63_Q2.Substring(10,2));
+							comando.Parameters.AddWithValue("@SUB_63_Q2", mensaje.SUB_63_Q2.Substring(10,2));
 						}
 						else
 							sql=sql  + "NULL,";
 
 						sql = sql + "@P_22,";
-						SelectComando.Parameters.AddWithValue("@P_22", mensaje.P_22);
+						comando.Parameters.AddWithValue("@P_22", mensaje.P_22);
 						sql = sql + "@P_18,";
-						SelectComando.Parameters.AddWithValue("@P_18", mensaje.P_18);
+						comando.Parameters.AddWithValue("@P_18", mensaje.P_18);
 						sql = sql + "@P_32,";
-						SelectComando.Parameters.AddWithValue("@P_32", mensaje.P_32);
+						comando.Parameters.AddWithValue("@P_32", mensaje.P_32);
 						sql = sql + "@P_49,";
-						SelectComando.Parameters.AddWithValue("@P_49", mensaje.P_49);
+						comando.Parameters.AddWithValue("@P_49", mensaje.P_49);
 						sql = sql + "@SUB_35_BIN,";
-						SelectComando.Parameters.AddWithValue("@SUB_35_BIN", mensaje.SUB_35_BIN);
+						comando.Parameters.AddWithValue("@SUB_35_BIN", mensaje.SUB_35_BIN);
 
 
 						sql = sql + "@SUB_43_TRM_TCO,";
-						SelectComando.Parameters.AddWithValue("@SUB_43_TRM_TCO", mensaje.SUB_43_TRM_TCO);
+						comando.Parameters.AddWithValue("@SUB_43_TRM_TCO", mensaje.SUB_43_TRM_TCO);
 						// @P_39 is used a second time here. It reuses the parameter added earlier,
 						// so no new AddWithValue call is needed.
 						sql = sql + "@P_39,";
 						sql = sql + "@H_0007,";
-						SelectComando.Parameters.AddWithValue("@H_0007", mensaje.H_0007);
+						comando.Parameters.AddWithValue("@H_0007", mensaje.H_0007);
 						sql=sql  + "NULL,";
 
 						// Only the character at index 10 of SUB_63_Q1 is stored, so at least 11
@@ -254,29 +254,29 @@ namespace Sentinel
 						if (mensaje.SUB_63_Q1!=null && mensaje.SUB_63_Q1.Length>=11)
 						{
 							sql = sql + "@SUB_63_Q1,";
-							SelectComando.Parameters.AddWithValue("@SUB_63_Q1", mensaje.SUB_63_Q1.Substring(10,1));
+							comando.Parameters.AddWithValue("@SUB_63_Q1", mensaje.SUB_63_Q1.Substring(10,1));
 						}
 						else
 							sql=sql  + "NULL,";
 
 						sql=sql  + "NULL,";
 						sql = sql + "@SUB_43_TRM_TS,";
-						SelectComando.Parameters.AddWithValue("@SUB_43_TRM_TS", mensaje.SUB_43_TRM_TS);
+						comando.Parameters.AddWithValue("@SUB_43_TRM_TS", mensaje.SUB_43_TRM_TS);
 						sql=sql  + "NULL,";
 						sql=sql  + "NULL,";
 						sql=sql  + "NULL,";
 
 						sql = sql + "@P_37,";
-						SelectComando.Parameters.AddWithValue("@P_37", mensaje.P_37);
+						comando.Parameters.AddWithValue("@P_37", mensaje.P_37);
 						sql = sql + "@SUB_125_DRAFT,";
-						SelectComando.Parameters.AddWithValue("@SUB_125_DRAFT", mensaje.SUB_125_DRAFT);
+						comando.Parameters.AddWithValue("@SUB_125_DRAFT", mensaje.SUB_125_DRAFT);
 
 						sql = sql + "@P_12,";
-						SelectComando.Parameters.AddWithValue("@P_12", mensaje.P_12);
+						comando.Parameters.AddWithValue("@P_12", mensaje.P_12);
 						sql = sql + "@P_13,";
-						SelectComando.Parameters.AddWithValue("@P_13", mensaje.P_13);
+						comando.Parameters.AddWithValue("@P_13", mensaje.P_13);
 						sql = sql + "@SUB_60_T_LN,";
-						SelectComando.Parameters.AddWithValue("@SUB_60_T_LN", mensaje.SUB_60_T_LN);
+						comando.Parameters.AddWithValue("@SUB_60_T_LN", mensaje.SUB_60_T_LN);
 
 
 						// Only the character at index 31 of SUB_63_C0 is stored. Shorter or null
@@ -284,7 +284,7 @@ namespace Sentinel
 						if (mensaje.SUB_63_C0!=null && mensaje.SUB_63_C0.Length>=32)
 						{
 							sql = sql + "@SUB_63_C0,";
-							SelectComando.Parameters.AddWithValue("@SUB_63_C0", mensaje.SUB_63_C0.Substring(31,1));
+							comando.Parameters.AddWithValue("@SUB_63_C0", mensaje.SUB_63_C0.Substring(31,1));
 						}
 						else
 							sql=sql  + "NULL,";
@@ -295,20 +295,20 @@ namespace Sentinel
 						if (mensaje.SUB_63_04!=null && mensaje.SUB_63_04.Length>=29)
 						{
 							sql = sql + "@SUB_63_04,";
-							SelectComando.Parameters.AddWithValue("@SUB_63_04", mensaje.SUB_63_04.Substring(28,1));
+							comando.Parameters.AddWithValue("@SUB_63_04", mensaje.SUB_63_04.Substring(28,1));
 						}
 						else
 							sql=sql  + "NULL,";
 
 						sql = sql + "@SUB_35_ED,";
-						SelectComando.Parameters.AddWithValue("@SUB_35_ED", mensaje.SUB_35_ED);
+						comando.Parameters.AddWithValue("@SUB_35_ED", mensaje.SUB_35_ED);
 						sql = sql + "@P_41,";
-						SelectComando.Parameters.AddWithValue("@P_41", mensaje.P_41);
+						comando.Parameters.AddWithValue("@P_41", mensaje.P_41);
 
 						if (!(mensaje.S_95==null) & mensaje.S_95!="")
 						{
 							sql = sql + "@S_95,";
-							SelectComando.Parameters.AddWithValue("@S_95", mensaje.S_95.Substring(0,System.Math.Min(12,mensaje.S_95.Length)));
+							comando.Parameters.AddWithValue("@S_95", mensaje.S_95.Substring(0,System.Math.Min(12,mensaje.S_95.Length)));
 						}
 						else
 							sql = sql  + "NULL,";
@@ -320,7 +320,7 @@ namespace Sentinel
 						sql=sql  + "NULL,";
 
 						sql = sql + "@P_11)" ;
-						SelectComando.Parameters.AddWithValue("@P_11", mensaje.P_11);
+						comando.Parameters.AddWithValue("@P_11", mensaje.P_11);
 
 						// The insert runs against a separate database, so it is not part of any
 						// transaction with the update above. A failure here leaves the record
@@ -329,10 +329,10 @@ namespace Sentinel
 						
 						con.Open();
 						
-						SelectComando.CommandText = sql;
-						SelectComando.Connection = con;
+						comando.CommandText = sql;
+						comando.Connection = con;
 
-						SelectComando.ExecuteNonQuery();
+						comando.ExecuteNonQuery();
 					
 					}
 				}
@@ -345,8 +345,8 @@ namespace Sentinel
 			}
 			finally
 			{	
-                if (SelectComando != null)
-                    SelectComando.Dispose();
+                if (comando != null)
+                    comando.Dispose();
                 if (con != null)
                     con.Close();
 			}            
